@@ -1,0 +1,58 @@
+using System;
+
+namespace SFAWebService
+{
+    class LGAPPROVALS
+    {
+        public int ID;
+        public string DOCID = "";
+        public string DOCTYPE = "";
+        public string APPROVERID = "";
+        public string LEVEL = "";
+        public string REMARKS = "";
+        public DateTime CREATEDATE;
+        public string STATUS = "";
+
+        public LGAPPROVALS()
+        { }
+
+        public LGAPPROVALS(string docId, string docType, string approver, string level, string remarks, string status)
+        {
+            DOCID = docId;
+            DOCTYPE = docType;
+            APPROVERID = approver;
+            LEVEL = level;
+            REMARKS = remarks;
+            STATUS = status;
+            CREATEDATE = DateTime.Now;
+        }
+
+        public bool AddData()
+        {
+            try
+            {
+                string QueryS = string.Format("insert into " +
+               " [LGAPPROVALS] ([DOCID],[DOCTYPE],[APPROVERID],[LEVEL],[REMARKS],[CREATEDATE],[STATUS]) " +
+               "values ('{0}','{1}','{2}','{3}','{4}',TO_DATE('{5}','MM/dd/yyyy'),'{6}') ", Esc(DOCID), Esc(DOCTYPE), Esc(APPROVERID), Esc(LEVEL), Esc(REMARKS), DateTime.Now.ToShortDateString(), Esc(STATUS)).Replace("[", "\"").Replace("]", "\"");
+                string s = new SqlController().InsertExternalHANADB(QueryS, "LGAPPROVALS", false);
+                if (s.Equals("1"))
+                { return true; }
+                else
+                    return false;
+            }
+            catch (Exception val)
+            {
+                string tp = val.Message;
+                return false;
+
+            }
+        }
+
+        private static string Esc(string value)
+        {
+            return value == null ? "" : value.Replace("'", "''");
+        }
+
+    }
+
+}
