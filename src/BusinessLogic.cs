@@ -527,7 +527,7 @@ namespace SFAWebService
 
                         var currentLeaves = C.GetNumberOfLeaves(lvRequest.empId, myMonth);
 
-                        var lActiveLeaves = C.GetLeavebyDate(lvRequest.empId, lvRequest.applydate);
+                        var lActiveLeaves = C.GetLeavebyDate(item.empId, item.applydate);
                         if (lActiveLeaves > 0)
                         {
                             response = "Leave in the selected date is already posted. Date: " + item.applydate;

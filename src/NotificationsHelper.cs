@@ -107,7 +107,7 @@ namespace SFAWebService
                     string NotificationLogID = obj.GetMaxIDFromExternalHANATable("NOTIFICATIONLOG");
 
 
-                    WebRequest tRequest = WebRequest.Create("https://fcm.googleapis.com/fcm/send");
+                    WebRequest tRequest = WebRequest.Create(WebConfigurationManager.AppSettings["FirebaseURL"]);
                     tRequest.Method = "post";
                     tRequest.ContentType = "application/json";
                     var data = new

@@ -11,6 +11,7 @@ namespace Helper
         {
 
             string abc = System.Web.Hosting.HostingEnvironment.ApplicationPhysicalPath;
+            Directory.CreateDirectory(abc + "Media\\Errors");
             abc += "Media\\Errors\\error.txt";
 
             if (ex != null)

@@ -1,0 +1,1 @@
+<%@ Application Inherits="SFAWebService.Global" Language="C#" %>
