@@ -15,7 +15,7 @@ pg_ctlcluster "$pg" main status >/dev/null || pg_ctlcluster "$pg" main start
 as_postgres() { su postgres -c "psql -qtA -c \"$1\""; }
 [ "$(as_postgres "SELECT 1 FROM pg_roles WHERE rolname = 'sfa'")" = 1 ] || as_postgres "CREATE ROLE sfa LOGIN PASSWORD 'sfa'"
 [ "$(as_postgres "SELECT 1 FROM pg_database WHERE datname = 'sfa'")" = 1 ] || as_postgres "CREATE DATABASE sfa OWNER sfa"
-psql -q "$db" -v ON_ERROR_STOP=1 -f "$root/db/schema.sql" >/dev/null
+PGOPTIONS="-c client_min_messages=warning" psql -q "$db" -v ON_ERROR_STOP=1 -f "$root/db/schema.sql" >/dev/null
 
 for name in portal firebase fastcgi nginx; do
   [ -f "$run/$name.pid" ] && kill "$(cat "$run/$name.pid")" 2>/dev/null || true
@@ -46,7 +46,7 @@ http {
   }
 }
 CONF
-nginx -c "$run/nginx.conf" & 
+nginx -c "$run/nginx.conf" >"$run/nginx.out" 2>&1 &
 
 url=http://127.0.0.1:8080/Service1.asmx
 token=$(printf %s "$(date +%Y/%-m/%-d)" | base64)

@@ -86,10 +86,10 @@ namespace SFAWebService
         /// </summary>
         private string Page(string table, string top, string where, string filter = "", params object[] values)
         {
-            return Page("*", table, top, where, filter, values);
+            return PageOf("*", table, top, where, filter, values);
         }
 
-        private string Page(string columns, string table, string top, string where, string filter, params object[] values)
+        private string PageOf(string columns, string table, string top, string where, string filter, params object[] values)
         {
             var all = new List<object> { Number(where) };
             all.AddRange(values);
@@ -254,7 +254,7 @@ namespace SFAWebService
 
         public string GetAllDocStatus(string userId, string top, string where)
         {
-            return Page("\"ID\", \"DOCTYPE\", \"DOCNUM\", \"DOCUMENTSTATE\", \"DOCUMENTSTATUS\", \"CREATEDATE\"", "TRANSDOCAPPROVALHIERARCHY", top, where,
+            return PageOf("\"ID\", \"DOCTYPE\", \"DOCNUM\", \"DOCUMENTSTATE\", \"DOCUMENTSTATUS\", \"CREATEDATE\"", "TRANSDOCAPPROVALHIERARCHY", top, where,
                         "AND (\"CREATEDBY\" = ? OR \"CREATEDBY\" LIKE ?)", userId, userId + "-%");
         }
 
