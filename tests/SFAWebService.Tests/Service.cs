@@ -137,6 +137,17 @@ namespace SFAWebService.Tests
             return JArray.Parse(http.GetStringAsync("http://127.0.0.1:8092/pushes").Result).Where(p => (string)p["to"] == "tok-" + user).ToList();
         }
 
+        /// <summary>A 12x12 PNG image, base64-encoded as the app sends images.</summary>
+        public const string Png = "iVBORw0KGgoAAAANSUhEUgAAAAwAAAAMCAIAAADZF8uwAAABx0lEQVR42gG8AUP+AKVNyhglMLsdbRMs3tYjey7ZHj9yH8sZcRdElNZJPJ1cNGC+MQAgHmn+2qDu6LmZf1x8KZn9r+WTJTzWVK9N+tcUJ6Cus/7pIy8AivIhH57kkcWxC+y1Vjv8Hm+TQn7LyP4pVeXNjkbcjtS3wnZNACpaTXZ3BvhdhpACSta9o0Ab6cjLzMk19s0fYSJq4VM4rho0AABNM7oNJGrATIGxuvI+O/nu9fefK0k0r4f1UgtpuUsNmC6Fu1UAtnKocmN6zXRm/LYODo/xhGOw5LK6KXA0dPBkrGj3APWwKz3GAGb0W96qLMrtzStRV0EOTe5K8rNPQwoHNEfeY2wOgGyVe6aE1gBDH7Xq10JNCeFdAkxYSPI9H6b3Nh1/YY0VMucOIOKmZo3n9H4AhGflRtU+yOKhJXvbJWybPk+7SYFG73Awy/lTclLczq3XZLajAC+7Ca3q4QnEqZcgOXU1K4eLFFyKQtiEz0z9py2OHV3ZJYkILQCFKnEihz7oBa3ViUIWejhShhlcZ5+caZTkW4qxCYASBwlh830A5Dbd/cmdbnWvZUfPsRtCBySC3FMcK8OQfJYX615QieQBhrqoqnLSr+FIv5IAAAAASUVORK5CYII=";
+
+        /// <summary>A branch with a default warehouse.</summary>
+        public static int Branch()
+        {
+            var id = int.Parse(NewCode());
+            Db("INSERT INTO \"BRANCH\" VALUES (?, ?, ?)", id, "Branch " + id, "WH" + id);
+            return id;
+        }
+
         /// <summary>Sets an appSetting in Web.config and waits until the host has restarted with it.</summary>
         public static void AppSetting(string key, string value)
         {
