@@ -151,12 +151,11 @@ namespace SFAWebService.Tests
         /// <summary>Sets an appSetting in Web.config and waits until the host has restarted with it.</summary>
         public static void AppSetting(string key, string value)
         {
-            var config = XDocument.Load(WebConfig);
-            var setting = config.Descendants("add").First(e => (string)e.Attribute("key") == key);
-            if ((string)setting.Attribute("value") == value)
+            var config = File.ReadAllText(WebConfig);
+            var changed = System.Text.RegularExpressions.Regex.Replace(config, "(key=\"" + key + "\" value=\")[^\"]*", "${1}" + value);
+            if (changed == config)
                 return;
-            setting.SetAttributeValue("value", value);
-            config.Save(WebConfig);
+            File.WriteAllText(WebConfig, changed);
             Thread.Sleep(3000);
             Call("CheckConnection", new { name = "x", DbEngine = "HANA", Token, CompanyName = "E" });
         }
