@@ -17,14 +17,14 @@ as_postgres() { su postgres -c "psql -qtA -c \"$1\""; }
 [ "$(as_postgres "SELECT 1 FROM pg_database WHERE datname = 'sfa'")" = 1 ] || as_postgres "CREATE DATABASE sfa OWNER sfa"
 PGOPTIONS="-c client_min_messages=warning" psql -q "$db" -v ON_ERROR_STOP=1 -f "$root/db/schema.sql" >/dev/null
 
-for name in portal firebase fastcgi nginx; do
-  [ -f "$run/$name.pid" ] && kill "$(cat "$run/$name.pid")" 2>/dev/null || true
-done
+# stop an earlier start, of this checkout or another
+pkill -f "stubs/(portal|firebase).py" || true
+pkill -f "fastcgi-mono-server4.*127.0.0.1:9000" || true
+pkill -f "nginx -c .*/.run/nginx.conf" || true
 sleep 1
-/usr/bin/python3 "$root/stubs/portal.py" 8091 "$db" >"$run/portal.log" 2>&1 & echo $! >"$run/portal.pid"
-/usr/bin/python3 "$root/stubs/firebase.py" 8092 >"$run/firebase.log" 2>&1 & echo $! >"$run/firebase.pid"
-MONO_IOMAP=all setsid fastcgi-mono-server4 /applications=/:"$root/src/" /socket=tcp:127.0.0.1:9000 >"$run/fastcgi.log" 2>&1 &
-echo $! >"$run/fastcgi.pid"
+/usr/bin/python3 "$root/stubs/portal.py" 8091 "$db" >"$run/portal.log" 2>&1 &
+/usr/bin/python3 "$root/stubs/firebase.py" 8092 >"$run/firebase.log" 2>&1 &
+MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$root/src/" /socket=tcp:127.0.0.1:9000 >"$run/fastcgi.log" 2>&1 &
 cat >"$run/nginx.conf" <<CONF
 user root;
 daemon off;

@@ -90,17 +90,22 @@ namespace SFAWebService.Tests
         }
 
         [Fact]
-        public void At_first_level_accepted_attendance_reaches_the_portal()
+        public void At_first_level_accepted_attendance_and_leave_reach_the_portal()
         {
+            var designation = "D" + NewCode();
+            Db("INSERT INTO \"LEAVEALLOWANCE\" VALUES (?, 'December', 5)", designation);
             var manager = User("AL");
-            var user = User("TSO", manager);
+            var user = User(designation, manager);
             PostDoc("Attendance", user, Attendance(user));
+            Assert.Equal("POSTED", Decide(manager, "Attendance", "Accepted"));
+            PostDoc("Leave", user, Leave(user));
             var fkid = (string)Pending(manager).Single()["FKID"];
 
-            Assert.Equal("POSTED", Decide(manager, "Attendance", "Accepted"));
+            Assert.Equal("POSTED", Decide(manager, "Leave", "Accepted"));
 
             Assert.Equal("Complete Accepted", State(fkid));
             Assert.Equal("1", DbValue("SELECT COUNT(*) FROM \"ATTANDENCE\" WHERE \"CREATEDBY\" = ?", user));
+            Assert.Equal("2026/12/21", DbValue("SELECT \"APPLYDATE\" FROM \"TRANSLEAVE\" WHERE \"EMPID\" = ?", int.Parse(user)));
         }
 
         [Fact]
