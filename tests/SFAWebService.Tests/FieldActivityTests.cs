@@ -60,18 +60,23 @@ namespace SFAWebService.Tests
         public void A_leave_within_the_allowance_is_kept_pending_and_each_refusal_comes_back_with_its_message()
         {
             var designation = "D" + NewCode();
-            Db("INSERT INTO \"LEAVEALLOWANCE\" VALUES (?, 'December', 1)", designation);
+            Db("INSERT INTO \"LEAVEALLOWANCE\" VALUES (?, 'December', 2)", designation);
             var manager = User("AL");
             var user = User(designation, manager);
             var busy = User(designation, manager);
-            Db("INSERT INTO \"TRANSLEAVE\" (\"EMPID\", \"APPLYDATE\", \"STARTDATE\") VALUES (?, '2026/12/03', '2026/12/03'), (?, '2026/12/04', '2026/12/04')", int.Parse(busy), int.Parse(busy));
+            const string taken = "INSERT INTO \"TRANSLEAVE\" (\"EMPID\", \"APPLYDATE\", \"STARTDATE\") VALUES (?, ?, ?)";
+            Db(taken, int.Parse(busy), "2026/12/03", "2026/12/03");
+            Db(taken, int.Parse(busy), "2026/12/04", "2026/12/04");
 
             Assert.Equal("MNRPOSTED", PostDoc("Leave", user, Leave(user)));
             Assert.Equal("Leave", (string)Pending(manager).Single()["DocType"]);
 
             Assert.Equal("MNRERROR Leaves of Month November is not allocated to " + designation, PostDoc("Leave", user, Leave(user, "2026/11/21")));
-            Assert.Equal("MNRERROR Leave in the selected date is already posted. Date: 2026/12/03", PostDoc("Leave", busy, Leave(busy, "2026/12/03")));
-            Assert.Equal("MNRERROR Cannot apply more than allowed leaves", PostDoc("Leave", busy, Leave(busy, "2026/12/05")));
+            var twoDays = JArray.Parse(Leave(busy, "2026/12/10"));
+            twoDays.Merge(JArray.Parse(Leave(busy, "2026/12/04")));
+            Assert.Equal("MNRERROR Leave in the selected date is already posted. Date: 2026/12/04", PostDoc("Leave", busy, twoDays.ToString()));
+            Db(taken, int.Parse(busy), "2026/12/05", "2026/12/05");
+            Assert.Equal("MNRERROR Cannot apply more than allowed leaves", PostDoc("Leave", busy, Leave(busy, "2026/12/10")));
         }
 
         [Fact]
