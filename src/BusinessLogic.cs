@@ -533,7 +533,7 @@ namespace SFAWebService
                             response = "Leave in the selected date is already posted. Date: " + item.applydate;
                             return response;
                         }
-                        if (currentLeaves > LimitLeaves)
+                        if (currentLeaves >= LimitLeaves)
                         {
                             response = "Cannot apply more than allowed leaves";
                             return response;
@@ -634,7 +634,7 @@ namespace SFAWebService
             }
         }
 
-        public static bool addtoSapTable(string transDocApprovalHierarchy, SaleOrderModel saleorder)
+        public static bool addtoSapTable(string transDocApprovalHierarchy, SaleOrderModel saleorder, bool retried = false)
         {
             try
             {
@@ -667,15 +667,14 @@ namespace SFAWebService
 
                 if (Error.Equals("False"))
                 {
-                    addtoSapTable(transDocApprovalHierarchy, saleorder);
+                    return !retried && addtoSapTable(transDocApprovalHierarchy, saleorder, true);
                 }
                 else
                 {
                     var inMA = new TrnsSaleOrder(Error);
                     inMA.DeleteObj(Error);
-                    addtoSapTable(transDocApprovalHierarchy, saleorder);
+                    return !retried && addtoSapTable(transDocApprovalHierarchy, saleorder, true);
                 }
-                return true;
             }
             catch (Exception ex)
             {
@@ -830,38 +829,35 @@ namespace SFAWebService
                         var dyModel = Newtonsoft.Json.JsonConvert.DeserializeObject<SaleOrderModel>(forDetails.JSONSTRING);
 
                        var Designation = C.GetManagerTerritry(forDetails.UserCode);
-                        if (!Designation.Equals("-1"))
+                        ApprovalNameModel NextManager = C.EmpNextManager(forDetails.UserCode);
+                        var nmanagerDesignation = NextManager == null ? "head" : new SqlController().GetUserDesignation(NextManager.ApprovalID);
+                        var Designation2 = new SqlController().GetUserDesignation(forDetails.UserCode);
+                        if (Designation.Equals("-1") || Designation2.ToLower() == "sbl" || Designation2.ToLower() == "bl" || nmanagerDesignation.ToLower() == "head")
                         {
-                            ApprovalNameModel NextManager = C.EmpNextManager(forDetails.UserCode);
-                            var nmanagerDesignation = NextManager == null ? "head" : new SqlController().GetUserDesignation(NextManager.ApprovalID);
-                            var Designation2 = new SqlController().GetUserDesignation(forDetails.UserCode);
-                            if (Designation2.ToLower() == "sbl" || Designation2.ToLower() == "bl" || nmanagerDesignation.ToLower() == "head")
-                            {
-                                var Department = C.GetDepartment(int.Parse(SapUserID));
-                                NextManager = C.GetSupervisor("Credit Memo", Department, int.Parse(SapUserID), forDetails.FKID);
-                                JsonBasedInModel = new TransDocApprovalHierarchyDetails(forDetails, NextManager, AndroidVersion);
-                                JsonBasedInModel.AddData();
-                                string DocId = forDetails.FKID;
-                                addtoApprovalLog(NextManager.ApprovalID, DocId, "Credit Memo");
-                                Title = "Return Order Alert";
-                                ID = NextManager.ApprovalID;
-                                Msg = " M/S " + dyModel.CardName + " has posted a Return order.  please Approve/Reject it for further processing. “Always Striving for better services” Calmevan group Pakistan";
-                            }
-                            else
-                            {
-                                NextManager = C.EmpNextManager(forDetails.UserCode);
-                                JsonBasedInModel = new TransDocApprovalHierarchyDetails(forDetails, NextManager, AndroidVersion);
-                                JsonBasedInModel.AddData();
-                                Title = "Return Order Alert";
-                                ID = NextManager.ApprovalID;
-                                Msg = " M/S " + dyModel.CardName + " has posted a Return order.  please Approve/Reject it for further processing. “Always Striving for better services” Calmevan group Pakistan";
-                            }
-                            NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, Msg, ID);
-
-                            Title = "پراڈکٹ ریٹرن الرٹ";
-
-                            Msg = " میسرز" + dyModel.CardName + " پ کاپراڈکٹ ریٹرن آرڈر" + dyModel.DocNum + "موصول ہوچکا ہے۔ جس کا اندراج ہوتے ہی آپ کو مطلع کر دیا جائے گا۔ہمیشہ بہتر سروسز کے لئےکوشاں|الفا ٹریڈرز| ";
+                            var Department = C.GetDepartment(int.Parse(SapUserID));
+                            NextManager = C.GetSupervisor("Credit Memo", Department, int.Parse(SapUserID), forDetails.FKID);
+                            JsonBasedInModel = new TransDocApprovalHierarchyDetails(forDetails, NextManager, AndroidVersion);
+                            JsonBasedInModel.AddData();
+                            string DocId = forDetails.FKID;
+                            addtoApprovalLog(NextManager.ApprovalID, DocId, "Credit Memo");
+                            Title = "Return Order Alert";
+                            ID = NextManager.ApprovalID;
+                            Msg = " M/S " + dyModel.CardName + " has posted a Return order.  please Approve/Reject it for further processing. “Always Striving for better services” Calmevan group Pakistan";
                         }
+                        else
+                        {
+                            NextManager = C.EmpNextManager(forDetails.UserCode);
+                            JsonBasedInModel = new TransDocApprovalHierarchyDetails(forDetails, NextManager, AndroidVersion);
+                            JsonBasedInModel.AddData();
+                            Title = "Return Order Alert";
+                            ID = NextManager.ApprovalID;
+                            Msg = " M/S " + dyModel.CardName + " has posted a Return order.  please Approve/Reject it for further processing. “Always Striving for better services” Calmevan group Pakistan";
+                        }
+                        NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, Msg, ID);
+
+                        Title = "پراڈکٹ ریٹرن الرٹ";
+
+                        Msg = " میسرز" + dyModel.CardName + " پ کاپراڈکٹ ریٹرن آرڈر" + dyModel.DocNum + "موصول ہوچکا ہے۔ جس کا اندراج ہوتے ہی آپ کو مطلع کر دیا جائے گا۔ہمیشہ بہتر سروسز کے لئےکوشاں|الفا ٹریڈرز| ";
                     }
                 }
                 else
@@ -922,7 +918,7 @@ namespace SFAWebService
                             JsonBasedInModel.AddData();
                             TRNSEXPENSESHEADER nd = new TRNSEXPENSESHEADER(objApprDoc, JsonDetail, ManagerDetail);
                             nd.AddExpenseHeader();
-                            var getId = C.GetMaxIDFromExternalHANATable("TRNSEXPENSESHEADER");
+                            var getId = nd.ID.ToString();
                             addtoApprovalLog(ManagerDetail.ApprovalID, getId, JsonDetail.ExpensesDetails[0].TYPE);
 
                         }
@@ -938,7 +934,7 @@ namespace SFAWebService
                                 JsonBasedInModel.AddData();
                                 TRNSEXPENSESHEADER nd = new TRNSEXPENSESHEADER(objApprDoc, JsonDetail, ManagerDetail);
                                 nd.AddExpenseHeader();
-                                var getId = C.GetMaxIDFromExternalHANATable("TRNSEXPENSESHEADER");
+                                var getId = nd.ID.ToString();
                                 addtoApprovalLog(ManagerDetail.ApprovalID, getId, JsonDetail.ExpensesDetails[0].TYPE);
                             }
                             else
@@ -956,7 +952,7 @@ namespace SFAWebService
                                     JsonBasedInModel.AddData();
                                     TRNSEXPENSESHEADER nd = new TRNSEXPENSESHEADER(objApprDoc, JsonDetail, ManagerDetail);
                                     nd.AddExpenseHeader();
-                                    var getId = C.GetMaxIDFromExternalHANATable("TRNSEXPENSESHEADER");
+                                    var getId = nd.ID.ToString();
                                     addtoApprovalLog(ManagerDetail.ApprovalID, getId, JsonDetail.ExpensesDetails[0].TYPE);
                                 }
                                 else
@@ -1090,6 +1086,7 @@ namespace SFAWebService
                                 forDetails.DocStatus = "Pending";
                                 var JsonBasedInModel1 = new TransDocApprovalHierarchyDetails(forDetails, AndroidVersion);
                                 JsonBasedInModel1.UpdateData();
+                                CreatedBy = Newtonsoft.Json.JsonConvert.DeserializeObject<ATTENDANCE[]>($"{forDetails.JSONSTRING}")[0].CREATEDBY;
                                 NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, Response1.message, CreatedBy);
                                 return false;
                             }
@@ -1106,7 +1103,7 @@ namespace SFAWebService
                                 Title = "Attendance Alert";
                                 Msg = mtil;
                                 CreatedBy = imhdata[0].CREATEDBY;
-                                NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, UserCode, CreatedBy);
+                                NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, Msg, CreatedBy);
                             }
                         }
                         else if (DocType == "Leave")
@@ -1122,6 +1119,7 @@ namespace SFAWebService
                                 forDetails.DocStatus = "Pending";
                                 var JsonBasedInModel1 = new TransDocApprovalHierarchyDetails(forDetails, AndroidVersion);
                                 JsonBasedInModel1.UpdateData();
+                                CreatedBy = Newtonsoft.Json.JsonConvert.DeserializeObject<LeaveRequest[]>($"{forDetails.JSONSTRING}")[0].CreatedBy;
                                 NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, jsonResponse.message, CreatedBy);
                                 return false;
                             }
@@ -1138,7 +1136,7 @@ namespace SFAWebService
                                 Title = "Leave Alert";
                                 Msg = mtil;
                                 CreatedBy = imhdata[0].CreatedBy;
-                                NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, UserCode, CreatedBy);
+                                NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, Msg, CreatedBy);
                             }
                         }
                         else
@@ -1325,7 +1323,7 @@ namespace SFAWebService
                         try
                         {
 
-                            C.UpdateMainDoc(procedure, NextManager.ApprovalID, NextManager.ApprovalName, DocumentId, "Rejected");
+                            C.UpdateMainDoc(procedure, NextManager?.ApprovalID, NextManager?.ApprovalName, DocumentId, "Rejected");
                         }
                         catch (Exception ex)
                         {
@@ -1337,7 +1335,7 @@ namespace SFAWebService
                     {
                         var imgdetails = Newtonsoft.Json.JsonConvert.DeserializeObject<ATTENDANCE[]>($"{forDetails.JSONSTRING}");
                         Title = "Attendance Alert";
-                        Msg = DocType + " has been rejected by " + NextManager.ApprovalName;
+                        Msg = DocType + " has been rejected by " + NextManager?.ApprovalName;
                         CreatedBy = imgdetails[0].CREATEDBY;
                     }
                 }
@@ -1372,6 +1370,7 @@ namespace SFAWebService
                     for (int i = 0; SAPResult.Count > i; i++)
                     {
                         Title = SAPResult[i].U_DocType;
+                        T1 = T2 = T3 = T4 = "";
 
                         if (SAPResult[i].U_Msg1 != null)
                             T1 = SAPResult[i].U_Msg1;
@@ -1405,6 +1404,7 @@ namespace SFAWebService
             {
                 string ex1;
                 ex1 = Convert.ToString(ex);
+                global::Helper.ErrorHandler.errorLog(ex, "");
             }
         }
 

@@ -18,7 +18,7 @@ namespace SFAWebService
         private string ConnectionStringSQl = System.Web.Configuration.WebConfigurationManager.ConnectionStrings["con"].ToString();
 
         private string ServerToken = getBase64();
-        private string Debug = "$$$";
+        private string Debug = System.Web.Configuration.WebConfigurationManager.AppSettings["DebugToken"];
         public Service1()
         {
         }
@@ -151,15 +151,22 @@ namespace SFAWebService
         [System.Web.Script.Services.ScriptMethod(ResponseFormat = System.Web.Script.Services.ResponseFormat.Json)]
         public void GetCustomer(string top, string where, string DbEngine, string UserID, string CompanyName, string Token, int dbv, string UserType = "")
         {
-            if (DbEngine.ToUpper().Equals("HANA"))
+            if (this.ServerToken.Equals(Token) || Token.Equals(Debug))
             {
-                if (CompanyName.ToUpper().Equals("Calmevan".ToUpper()) || CompanyName.ToUpper().Equals("E"))
+                if (DbEngine.ToUpper().Equals("HANA"))
                 {
-                    obj = new SqlController();
-                    string result = obj.GetHANABusinessPartner(top, where, UserType, UserID, dbv);
-                    HttpContext.Current.Response.ContentType = "text/html";
-                    HttpContext.Current.Response.Write(result);
+                    if (CompanyName.ToUpper().Equals("Calmevan".ToUpper()) || CompanyName.ToUpper().Equals("E"))
+                    {
+                        obj = new SqlController();
+                        string result = obj.GetHANABusinessPartner(top, where, UserType, UserID, dbv);
+                        HttpContext.Current.Response.ContentType = "text/html";
+                        HttpContext.Current.Response.Write(result);
+                    }
                 }
+            }
+            else
+            {
+                HttpContext.Current.Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject("ERROR: Invalid Token"));
             }
         }
 
@@ -494,9 +501,16 @@ namespace SFAWebService
 
         [System.Web.Services.WebMethod()]
         [System.Web.Script.Services.ScriptMethod(ResponseFormat = System.Web.Script.Services.ResponseFormat.Json)]
-        public void PostNotification(string CompanyName, string DbEngine, string Header, string Msg, string ASMID)
+        public void PostNotification(string CompanyName, string DbEngine, string Header, string Msg, string ASMID, string Token)
         {
-            NotificationsHelper.SendPushNotificationSingle(CompanyName, DbEngine, Header, Msg, ASMID);
+            if (this.ServerToken.Equals(Token) || Token.Equals(Debug))
+            {
+                NotificationsHelper.SendPushNotificationSingle(CompanyName, DbEngine, Header, Msg, ASMID);
+            }
+            else
+            {
+                HttpContext.Current.Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject("ERROR: Invalid Token"));
+            }
         }
         [System.Web.Services.WebMethod()]
         [System.Web.Script.Services.ScriptMethod(ResponseFormat = System.Web.Script.Services.ResponseFormat.Json)]

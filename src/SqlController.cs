@@ -139,9 +139,22 @@ namespace SFAWebService
             return GetMaxIDFromExternalHANATable("TRANSDOCAPPROVALHIERARCHY");
         }
 
+        /// <summary>
+        /// Runs the caller's query in a read-only transaction, rolled back after it: it reads, it changes nothing.
+        /// </summary>
         public string GETRESULt(string Q)
         {
-            return Rows(Q);
+            using (var cn = new OdbcConnection(con))
+            {
+                cn.Open();
+                using (var tx = cn.BeginTransaction())
+                {
+                    new OdbcCommand("SET TRANSACTION READ ONLY", cn, tx).ExecuteNonQuery();
+                    var table = new DataTable();
+                    new OdbcDataAdapter(new OdbcCommand(Q, cn, tx)).Fill(table);
+                    return JsonConvert.SerializeObject(table);
+                }
+            }
         }
 
         #endregion

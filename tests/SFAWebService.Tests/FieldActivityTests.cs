@@ -60,7 +60,7 @@ namespace SFAWebService.Tests
         public void A_leave_within_the_allowance_is_kept_pending_and_each_refusal_comes_back_with_its_message()
         {
             var designation = "D" + NewCode();
-            Db("INSERT INTO \"LEAVEALLOWANCE\" VALUES (?, 'December', 2)", designation);
+            Db("INSERT INTO \"LEAVEALLOWANCE\" VALUES (?, 'December', 3)", designation);
             var manager = User("AL");
             var user = User(designation, manager);
             var busy = User(designation, manager);
@@ -153,9 +153,9 @@ namespace SFAWebService.Tests
         }
 
         [Fact]
-        public void A_rejected_activity_is_complete_and_rejected_at_the_portal()
+        public void A_rejected_activity_is_complete_and_rejected_at_the_portal_also_by_a_manager_without_a_manager()
         {
-            var manager = User("AL", User("RM"));
+            var manager = User("AL");
             var user = User("TSO", manager);
             PostDoc("RoutePlan", user, Activity(user));
             var fkid = (string)Pending(manager).Single()["FKID"];

@@ -11,6 +11,7 @@ namespace SFAWebService.Tests
         {
             Assert.Equal("\"YES Connected with E\"", Call("CheckConnection", new { name = "x", DbEngine = "HANA", Token, CompanyName = "E" }));
             Assert.Equal("\"ERROR: Invalid Token\"", Call("CheckConnection", new { name = "x", DbEngine = "HANA", Token = "wrong", CompanyName = "E" }));
+            Assert.Equal("\"ERROR: Invalid Token\"", Call("CheckConnection", new { name = "x", DbEngine = "HANA", Token = "$$$", CompanyName = "E" }));
         }
     }
 }

@@ -126,11 +126,16 @@ namespace SFAWebService.Tests
         }
 
         [Fact]
-        public void GetResultSAP_runs_the_query_it_is_sent()
+        public void GetResultSAP_runs_the_query_it_is_sent_and_changes_nothing()
         {
+            var crop = "crop" + NewCode();
+            Db("INSERT INTO \"CROP\" (\"NAME\") VALUES (?)", crop);
+
             var rows = List("GetResultSAP", new { Q = "SELECT 2 + 3 AS \"SUM\"", Token });
+            Call("GetResultSAP", new { Q = "UPDATE \"CROP\" SET \"NAME\" = 'changed' WHERE \"NAME\" = '" + crop + "'", Token });
 
             Assert.Equal(5, (int)rows.Single()["SUM"]);
+            Assert.Equal("1", DbValue("SELECT COUNT(*) FROM \"CROP\" WHERE \"NAME\" = ?", crop));
         }
 
         [Fact]
@@ -182,6 +187,7 @@ namespace SFAWebService.Tests
         public void A_wrong_token_gets_no_data()
         {
             Assert.Equal("\"ERROR: Invalid Token\"", Call("GetCropMaster", new { top = "100", where = "0", DbEngine = "HANA", dbv = -1, Token = "wrong", CompanyName = "E" }));
+            Assert.Equal("\"ERROR: Invalid Token\"", Call("GetCustomer", new { top = "100", where = "0", DbEngine = "HANA", UserID = "1", CompanyName = "E", Token = "wrong", dbv = -1, UserType = "E" }));
         }
     }
 }

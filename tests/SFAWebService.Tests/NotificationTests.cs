@@ -9,9 +9,9 @@ namespace SFAWebService.Tests
     [Collection("service")]
     public class NotificationTests
     {
-        private static void Post(string user, string title, string message)
+        private static string Post(string user, string title, string message, string token = null)
         {
-            Call("PostNotification", new { CompanyName = "E", DbEngine = "HANA", Header = title, Msg = message, ASMID = user });
+            return Call("PostNotification", new { CompanyName = "E", DbEngine = "HANA", Header = title, Msg = message, ASMID = user, Token = token ?? Token });
         }
 
         private static Newtonsoft.Json.Linq.JArray Notifications(string user, string top = "10")
@@ -35,6 +35,7 @@ namespace SFAWebService.Tests
         {
             var user = User("TSO");
             Post(user, "Hello", "A message");
+            Assert.Equal("\"ERROR: Invalid Token\"", Post(user, "Hello", "Without a token", "wrong"));
 
             var push = Assert.Single(Pushes(user));
             Assert.Equal("Hello", (string)push["title"]);

@@ -163,6 +163,22 @@ namespace SFAWebService.Tests
         }
 
         [Fact]
+        public void A_return_order_accepted_by_an_approver_of_territory_minus_one_passes_to_the_credit_memo_supervisor()
+        {
+            var department = NewDepartment();
+            var manager = User("AL", User("RM"), territory: "-1", department: department);
+            var supervisor = User("SA");
+            Supervisor("Credit Memo", department, supervisor);
+            var user = User("TSO", manager);
+            PostDoc("Credit Memo", user, Order(user, "E", Dealer(manager, Branch()), "Credit"));
+
+            Assert.Equal("POSTED", Decide(manager, "Credit Memo", "Accepted"));
+
+            Assert.Single(Pending(supervisor));
+            Assert.NotEmpty((string)Assert.Single(Pushes(user))["title"]);
+        }
+
+        [Fact]
         public void A_rejected_order_is_complete_and_rejected()
         {
             var areaLeader = User("AL");
