@@ -31,20 +31,15 @@ namespace SFAWebService
             QUERY = query;
         }
 
-        private static string EscapeSql(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         public bool AddData()
         {
             try
             {
                 {
-                    string body = string.Format("insert into [ERRORLOG] ([DOCID],[ERROR],[FUNCTION],[DOCTYPE],[REMARKS],[USERID],[STATUS],[CREATEDATE],[EVENTDATETIME],[QUERY])" +
-                                                " values ('{0}','{1}','{2}','{3}','{4}','{5}','{6}',TO_DATE('{7}','MM/dd/yyyy'),'{8}','{9}') ", EscapeSql(DOCID), EscapeSql(ERROR), EscapeSql(FUNCTION), EscapeSql(DOCTYPE), EscapeSql(REMARKS), EscapeSql(USERID), EscapeSql(STATUS), DateTime.Now.ToShortDateString(), EscapeSql(EVENTDATETIME), EscapeSql(QUERY)).Replace("[", "\"").Replace("]", "\"");
+                    string body = ("insert into [ERRORLOG] ([DOCID],[ERROR],[FUNCTION],[DOCTYPE],[REMARKS],[USERID],[STATUS],[CREATEDATE],[EVENTDATETIME],[QUERY])" +
+                                                " values (?,?,?,?,?,?,?,?,?,?) ").Replace("[", "\"").Replace("]", "\"");
                     SqlController objsql = new SqlController();
-                    string q = objsql.InsertExternalHANADB(body, "ERRORLOG");
+                    string q = objsql.InsertExternalHANADB(body, "ERRORLOG", true, DOCID, ERROR, FUNCTION, DOCTYPE, REMARKS, USERID, STATUS, DateTime.Today, EVENTDATETIME, QUERY);
                     if (q.Equals("1"))
                     {
                         return true;

@@ -31,10 +31,10 @@ namespace SFAWebService
         {
             try
             {
-                string QueryS = string.Format("insert into " +
+                string QueryS = ("insert into " +
                " [LGAPPROVALS] ([DOCID],[DOCTYPE],[APPROVERID],[LEVEL],[REMARKS],[CREATEDATE],[STATUS]) " +
-               "values ('{0}','{1}','{2}','{3}','{4}',TO_DATE('{5}','MM/dd/yyyy'),'{6}') ", Esc(DOCID), Esc(DOCTYPE), Esc(APPROVERID), Esc(LEVEL), Esc(REMARKS), DateTime.Now.ToShortDateString(), Esc(STATUS)).Replace("[", "\"").Replace("]", "\"");
-                string s = new SqlController().InsertExternalHANADB(QueryS, "LGAPPROVALS", false);
+               "values (?,?,?,?,?,?,?) ").Replace("[", "\"").Replace("]", "\"");
+                string s = new SqlController().InsertExternalHANADB(QueryS, "LGAPPROVALS", false, DOCID, DOCTYPE, APPROVERID, LEVEL, REMARKS, DateTime.Today, STATUS);
                 if (s.Equals("1"))
                 { return true; }
                 else
@@ -46,11 +46,6 @@ namespace SFAWebService
                 return false;
 
             }
-        }
-
-        private static string Esc(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
         }
 
     }

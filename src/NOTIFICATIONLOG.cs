@@ -29,19 +29,14 @@ namespace SFAWebService
 
         }
 
-        private static string EscapeSql(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         public bool AddData()
         {
             try
             {
                 {
-                    string body = string.Format("insert into [NOTIFICATIONLOG] ([USERCODE],[DEVICEID],[MESSAGE],[TITLE],[ANDROIDVERSION],[CREATEDDATE]) values ('{0}','{1}','{2}','{3}','{4}','{5}') ", EscapeSql(USERCODE), EscapeSql(DEVICEID), EscapeSql(MESSAGE), EscapeSql(TITLE), EscapeSql(ANDROIDVERSION), DateTime.Now).Replace("[", "\"").Replace("]", "\"");
+                    string body = "insert into [NOTIFICATIONLOG] ([USERCODE],[DEVICEID],[MESSAGE],[TITLE],[ANDROIDVERSION],[CREATEDDATE]) values (?,?,?,?,?,?) ".Replace("[", "\"").Replace("]", "\"");
                     SqlController objsql = new SqlController();
-                    string q = objsql.InsertExternalHANADB(body, "NOTIFICATIONLOG");
+                    string q = objsql.InsertExternalHANADB(body, "NOTIFICATIONLOG", true, USERCODE, DEVICEID, MESSAGE, TITLE, ANDROIDVERSION, DateTime.Now);
                     if (q.Equals("1"))
                     {
                         return true;
@@ -67,9 +62,9 @@ namespace SFAWebService
             try
             {
                 {
-                    string body = string.Format("UPDATE [NOTIFICATIONLOG] set [ISCLICKED]=" + ISCLICKED.ToString()+",[CLICKEDDATE]='" + DateTime.Now.ToString() + "' where [ID]='{0}'", ID).Replace("[", "\"").Replace("]", "\"");
+                    string body = string.Format("UPDATE [NOTIFICATIONLOG] set [ISCLICKED]=" + ISCLICKED.ToString()+",[CLICKEDDATE]=? where [ID]='{0}'", ID).Replace("[", "\"").Replace("]", "\"");
                     SqlController objsql = new SqlController();
-                    string q = objsql.InsertExternalHANADB(body, "NOTIFICATIONLOG");
+                    string q = objsql.InsertExternalHANADB(body, "NOTIFICATIONLOG", true, DateTime.Now);
                     if (q.Equals("1"))
                     {
                         return true;

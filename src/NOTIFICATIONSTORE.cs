@@ -25,21 +25,15 @@ namespace SFAWebService
 
         }
 
-        private static string EscapeSql(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         public bool AddData()
         {
             try
             {
                 {
                     {
-                        string body = string.Format("insert into [NOTIFICATIONSTORE] ([USERCODE],[DEVICEID],[TOKEN],[ANDROIDVERSION],[CREATEDDATE],[UPDATEDDATE]) values ('{0}','{1}','{2}','{3}','{4}','{5}') "
-                                                    ,EscapeSql(USERCODE), EscapeSql(DEVICEID), EscapeSql(TOKEN), EscapeSql(ANDROIDVERSION),DateTime.Now.ToShortDateString().ToString(),DateTime.Now.ToShortDateString().ToString()).Replace("[", "\"").Replace("]", "\"");
+                        string body = "insert into [NOTIFICATIONSTORE] ([USERCODE],[DEVICEID],[TOKEN],[ANDROIDVERSION],[CREATEDDATE],[UPDATEDDATE]) values (?,?,?,?,?,?) ".Replace("[", "\"").Replace("]", "\"");
                         SqlController objsql = new SqlController();
-                        string q = objsql.InsertExternalHANADB(body, "NOTIFICATIONSTORE");
+                        string q = objsql.InsertExternalHANADB(body, "NOTIFICATIONSTORE", true, USERCODE, DEVICEID, TOKEN, ANDROIDVERSION, CREATEDDATE, UPDATEDDATE);
                         if (q.Equals("1"))
                         {
                             return true;
@@ -60,10 +54,9 @@ namespace SFAWebService
             try
             {
                 {
-                    string body = string.Format("UPDATE [NOTIFICATIONSTORE] set [DEVICEID]='"+EscapeSql(DEVICEID)+"', [USERCODE]='"+EscapeSql(USERCODE)+"',[TOKEN]='"+EscapeSql(TOKEN)+"',[ANDROIDVERSION]='"+EscapeSql(ANDROIDVERSION)+"',[UPDATEDDATE]='" + DateTime.Now.ToString() + "' where [DEVICEID]='{1}' OR [USERCODE]='{0}'"
-                                                , EscapeSql(USERCODE), EscapeSql(DEVICEID)).Replace("[", "\"").Replace("]", "\"");
+                    string body = "UPDATE [NOTIFICATIONSTORE] set [DEVICEID]=?, [USERCODE]=?,[TOKEN]=?,[ANDROIDVERSION]=?,[UPDATEDDATE]=? where [DEVICEID]=? OR [USERCODE]=?".Replace("[", "\"").Replace("]", "\"");
                     SqlController objsql = new SqlController();
-                    string q = objsql.InsertExternalHANADB(body, "NOTIFICATIONSTORE");
+                    string q = objsql.InsertExternalHANADB(body, "NOTIFICATIONSTORE", true, DEVICEID, USERCODE, TOKEN, ANDROIDVERSION, DateTime.Now, DEVICEID, USERCODE);
                     if (q.Equals("1"))
                     {
                         return true;

@@ -28,7 +28,8 @@ namespace SFAWebService
                 nt.ANDROIDVERSION = androidversion;
                 nt.CREATEDDATE = DateTime.Now;
                 nt.UPDATEDDATE = DateTime.Now;
-                nt.AddData();
+                if (!nt.AddData())
+                    return false;
 
 
                 return true;
@@ -52,7 +53,8 @@ namespace SFAWebService
                 nt.DEVICEID = deviceID;
                 nt.ANDROIDVERSION = androidversion;
                 nt.UPDATEDDATE = DateTime.Now;
-                nt.UpdateData();
+                if (!nt.UpdateData())
+                    return false;
                 
 
                 return true;
@@ -146,7 +148,7 @@ namespace SFAWebService
             }
             catch (Exception ex)
             {
-
+                global::Helper.ErrorHandler.errorLog(ex, "");
             }
 
         }

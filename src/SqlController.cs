@@ -114,11 +114,11 @@ namespace SFAWebService
 
         #region Generic
 
-        public string InsertExternalHANADB(string sql, string table, bool logError = true)
+        public string InsertExternalHANADB(string sql, string table, bool logError = true, params object[] values)
         {
             try
             {
-                Execute(sql);
+                Execute(sql, values);
                 return "1";
             }
             catch (Exception ex)

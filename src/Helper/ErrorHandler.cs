@@ -32,7 +32,9 @@ namespace Helper
 
         public static void errorMessageLog(string ex)
         {
-            string path = Path.Combine(Directory.GetCurrentDirectory(), "wwwroot", "Errors") + "\\errormessage.txt";
+            string path = System.Web.Hosting.HostingEnvironment.ApplicationPhysicalPath + "Media\\Errors";
+            Directory.CreateDirectory(path);
+            path += "\\errormessage.txt";
 
             System.IO.File.AppendAllText(path, string.Format("=========={0}=========={1}", DateTime.UtcNow.AddHours(5), Environment.NewLine));
             System.IO.File.AppendAllText(path, "StacTrace:" + Environment.NewLine + ex + Environment.NewLine);

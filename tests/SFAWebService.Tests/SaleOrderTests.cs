@@ -179,6 +179,30 @@ namespace SFAWebService.Tests
         }
 
         [Fact]
+        public void Under_a_day_first_culture_the_approval_log_keeps_todays_date_and_the_push_goes_out()
+        {
+            const string dayFirst = "<globalization culture=\"en-GB\" />";
+            var department = NewDepartment();
+            var cashier = User("SA");
+            Supervisor("Cash", department, cashier);
+            var user = User("TSO", User("AL"), department: department);
+            var customer = Dealer(User("AL"), Branch());
+            try
+            {
+                EditWebConfig(config => config.Replace("<system.web>", "<system.web>" + dayFirst));
+                PostDoc("SO", user, Order(user, "E", customer, "Cash"));
+            }
+            finally
+            {
+                EditWebConfig(config => config.Replace(dayFirst, ""));
+            }
+
+            var fkid = (string)Pending(cashier).Single()["FKID"];
+            Assert.Equal(System.DateTime.Today, (System.DateTime)Db("SELECT \"CREATEDATE\" FROM \"LGAPPROVALS\" WHERE \"DOCID\" = ?", fkid).Rows[0][0]);
+            Assert.Single(Pushes(cashier));
+        }
+
+        [Fact]
         public void A_rejected_order_is_complete_and_rejected()
         {
             var areaLeader = User("AL");

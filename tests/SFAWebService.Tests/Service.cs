@@ -149,10 +149,14 @@ namespace SFAWebService.Tests
         }
 
         /// <summary>Sets an appSetting in Web.config and waits until the host has restarted with it.</summary>
-        public static void AppSetting(string key, string value)
+        public static void AppSetting(string key, string value) =>
+            EditWebConfig(config => System.Text.RegularExpressions.Regex.Replace(config, "(key=\"" + key + "\" value=\")[^\"]*", "${1}" + value));
+
+        /// <summary>Rewrites Web.config and waits until the host has restarted with it.</summary>
+        public static void EditWebConfig(Func<string, string> edit)
         {
             var config = File.ReadAllText(WebConfig);
-            var changed = System.Text.RegularExpressions.Regex.Replace(config, "(key=\"" + key + "\" value=\")[^\"]*", "${1}" + value);
+            var changed = edit(config);
             if (changed == config)
                 return;
             File.WriteAllText(WebConfig, changed);
