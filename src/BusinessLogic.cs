@@ -226,9 +226,9 @@ namespace SFAWebService
                     {
                         TRNSEXPENSESHEADERVM dyModel = Newtonsoft.Json.JsonConvert.DeserializeObject<TRNSEXPENSESHEADERVM>(jsondata);
 
-                        var DocumnetDate = Convert.ToDateTime(dyModel.DocDate);
+                        var DocumentDate = Convert.ToDateTime(dyModel.DocDate);
 
-                        if (DocumnetDate.Year != DateTime.Now.Year || DocumnetDate.Month != DateTime.Now.Month)
+                        if (DocumentDate.Year != DateTime.Now.Year || DocumentDate.Month != DateTime.Now.Month)
                         {
                             response = " Expense dates missmatch, please contact system administrator.";
                             return response;
@@ -522,9 +522,6 @@ namespace SFAWebService
                         var LimitLeaves = C.GetAllowedLeaves(CDesignation, monthName);
                         if (LimitLeaves == 0) { response = "Leaves of Month " + monthName + " is not allocated to " + CDesignation; return response; }
 
-                        DateTime now = DateTime.Now;
-                        var yearOfDate = now.ToString("yyyyMMdd");
-
                         var currentLeaves = C.GetNumberOfLeaves(lvRequest.empId, myMonth);
 
                         var lActiveLeaves = C.GetLeavebyDate(item.empId, item.applydate);
@@ -546,7 +543,6 @@ namespace SFAWebService
                     var inModel = new TransDocApprovalHierarchy(dyModel[0].CreatedBy, "Leave", imgdetails, NextManager, AndroidVersion, nmanagerDesignation, nmanagerDesignation, dyModel[0].docNo);
                     inModel.TRANSLOGID = TransactionID;
                     inModel.AddObj();
-                    var MobileRefId = inModel.ID;
                 }
                 else
                 {
@@ -583,7 +579,7 @@ namespace SFAWebService
         {
             try
             {
-                var INlogDetails = new LGAPPROVALS
+                var logDetails = new LGAPPROVALS
                 {
                     APPROVERID = approvalID,
                     DOCID = getId,
@@ -593,7 +589,7 @@ namespace SFAWebService
                     REMARKS = "In Process",
                     CREATEDATE = DateTime.Now
                 };
-                INlogDetails.AddData();
+                logDetails.AddData();
             }
             catch (Exception ex)
             {
@@ -638,10 +634,10 @@ namespace SFAWebService
         {
             try
             {
-                var Dabal = new SqlController();
+                var C = new SqlController();
 
-                var branch = Dabal.GetDealerBranch(saleorder.CardCode);
-                var warehouse = Dabal.GetDefaultWarehouse(branch);
+                var branch = C.GetDealerBranch(saleorder.CardCode);
+                var warehouse = C.GetDefaultWarehouse(branch);
                 if (branch == 0)
                 {
                     addtoErrorLog(Convert.ToInt32(transDocApprovalHierarchy), "No Branch found", "addtoSapTable", "Sale Order", "Could not add data in TRNSSALEORDER table", saleorder.UserCode, "");
@@ -653,26 +649,26 @@ namespace SFAWebService
                     return false;
                 }
 
-                var inModel2 = new TrnsSaleOrder(transDocApprovalHierarchy, saleorder, branch, warehouse);
-                var isAdded = inModel2.AddObj();
+                var saleOrderCopy = new TrnsSaleOrder(transDocApprovalHierarchy, saleorder, branch, warehouse);
+                var isAdded = saleOrderCopy.AddObj();
                 if (!isAdded)
                 {
                     return false;
                 }
-                var Error = Dabal.OrderPOstedTRNS(saleorder, transDocApprovalHierarchy);
-                if (Error.Equals("True"))
+                var Posted = C.OrderPOstedTRNS(saleorder, transDocApprovalHierarchy);
+                if (Posted.Equals("True"))
                 {
                     return true;
                 }
 
-                if (Error.Equals("False"))
+                if (Posted.Equals("False"))
                 {
                     return !retried && addtoSapTable(transDocApprovalHierarchy, saleorder, true);
                 }
                 else
                 {
-                    var inMA = new TrnsSaleOrder(Error);
-                    inMA.DeleteObj(Error);
+                    var incompleteCopy = new TrnsSaleOrder(Posted);
+                    incompleteCopy.DeleteObj(Posted);
                     return !retried && addtoSapTable(transDocApprovalHierarchy, saleorder, true);
                 }
             }
@@ -706,15 +702,15 @@ namespace SFAWebService
                 }
                 try
                 {
-                    var imgess = Newtonsoft.Json.JsonConvert.DeserializeObject<SaleOrderModel>(forDetails.JSONSTRING);
-                    if (!string.IsNullOrEmpty(imgess.Attachment) && imgess.Attachment.Length > 500)
+                    var order = Newtonsoft.Json.JsonConvert.DeserializeObject<SaleOrderModel>(forDetails.JSONSTRING);
+                    if (!string.IsNullOrEmpty(order.Attachment) && order.Attachment.Length > 500)
                     {
-                        imgess.Attachment = SaveMedia.Base64ToUrl(imgess.Attachment);
+                        order.Attachment = SaveMedia.Base64ToUrl(order.Attachment);
                     }
-                    imgess.Remarks = forDetails.Remarks;
-                    forDetails.JSONSTRING = Newtonsoft.Json.JsonConvert.SerializeObject(imgess);
-                    UserCode = imgess.UserCode;
-                    ID = imgess.UserCode;
+                    order.Remarks = forDetails.Remarks;
+                    forDetails.JSONSTRING = Newtonsoft.Json.JsonConvert.SerializeObject(order);
+                    UserCode = order.UserCode;
+                    ID = order.UserCode;
                 }
                 catch (Exception ex)
                 {
@@ -759,10 +755,10 @@ namespace SFAWebService
                             JsonBasedInModel = new TransDocApprovalHierarchyDetails(forDetails, ManagerDetail, AndroidVersion);
                             try
                             {
-                                var imgess = Newtonsoft.Json.JsonConvert.DeserializeObject<SaleOrderModel>(forDetails.JSONSTRING);
+                                var order = Newtonsoft.Json.JsonConvert.DeserializeObject<SaleOrderModel>(forDetails.JSONSTRING);
 
-                                imgess.Remarks = forDetails.Remarks;
-                                forDetails.JSONSTRING = Newtonsoft.Json.JsonConvert.SerializeObject(imgess);
+                                order.Remarks = forDetails.Remarks;
+                                forDetails.JSONSTRING = Newtonsoft.Json.JsonConvert.SerializeObject(order);
                             }
                             catch (Exception)
                             {
@@ -828,11 +824,11 @@ namespace SFAWebService
                     {
                         var dyModel = Newtonsoft.Json.JsonConvert.DeserializeObject<SaleOrderModel>(forDetails.JSONSTRING);
 
-                       var Designation = C.GetManagerTerritry(forDetails.UserCode);
+                       var Territory = C.GetManagerTerritry(forDetails.UserCode);
                         ApprovalNameModel NextManager = C.EmpNextManager(forDetails.UserCode);
                         var nmanagerDesignation = NextManager == null ? "head" : new SqlController().GetUserDesignation(NextManager.ApprovalID);
-                        var Designation2 = new SqlController().GetUserDesignation(forDetails.UserCode);
-                        if (Designation.Equals("-1") || Designation2.ToLower() == "sbl" || Designation2.ToLower() == "bl" || nmanagerDesignation.ToLower() == "head")
+                        var Designation = new SqlController().GetUserDesignation(forDetails.UserCode);
+                        if (Territory.Equals("-1") || Designation.ToLower() == "sbl" || Designation.ToLower() == "bl" || nmanagerDesignation.ToLower() == "head")
                         {
                             var Department = C.GetDepartment(int.Parse(SapUserID));
                             NextManager = C.GetSupervisor("Credit Memo", Department, int.Parse(SapUserID), forDetails.FKID);
@@ -869,10 +865,10 @@ namespace SFAWebService
                         USERID = forDetails.UserCode
                     };
                     inModel.UpdateObj(forDetails.FKID);
-                    var imgess = Newtonsoft.Json.JsonConvert.DeserializeObject<SaleOrderModel>(forDetails.JSONSTRING);
+                    var order = Newtonsoft.Json.JsonConvert.DeserializeObject<SaleOrderModel>(forDetails.JSONSTRING);
                     Title = "آرڈر منسوخی الرٹ";
 
-                    Msg = " میسرز" + imgess.CardName + " آپ کے دیے گئے آرڈر پر" + imgess.DocNum + "عمل درآمد ممکن نہیں۔ براہ مہربانی اپنے ایریا لیڈر سے رابطہ کریں۔ہمیشہ بہتر سروسز کے لئےکوشاں|الفا ٹریڈرز| ";
+                    Msg = " میسرز" + order.CardName + " آپ کے دیے گئے آرڈر پر" + order.DocNum + "عمل درآمد ممکن نہیں۔ براہ مہربانی اپنے ایریا لیڈر سے رابطہ کریں۔ہمیشہ بہتر سروسز کے لئےکوشاں|الفا ٹریڈرز| ";
                 }
 
                 NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, Msg, UserCode);
@@ -900,7 +896,6 @@ namespace SFAWebService
                 JsonBasedInModel.UpdateData();
                 ExpenseJsonStrig JsonDetail = Newtonsoft.Json.JsonConvert.DeserializeObject<ExpenseJsonStrig>(objApprDoc.JSONSTRING);
                 JsonDetail.Remarks = objApprDoc.Remarks;
-                var imgrem = Newtonsoft.Json.JsonConvert.SerializeObject(JsonDetail);
                 objApprDoc.JSONSTRING = Newtonsoft.Json.JsonConvert.SerializeObject(JsonDetail);
                 UserCode = JsonDetail.UserCode;
 
@@ -924,8 +919,8 @@ namespace SFAWebService
                         }
                         else
                         {
-                            var Designation = C.GetManagerTerritry(objApprDoc.UserCode);
-                            if (Designation == "" || Designation == "-2" || Designation == "6" || Designation == "7" || Designation == "8" || Designation == "9" || Designation == "10" || Designation == "4707")
+                            var Territory = C.GetManagerTerritry(objApprDoc.UserCode);
+                            if (Territory == "" || Territory == "-2" || Territory == "6" || Territory == "7" || Territory == "8" || Territory == "9" || Territory == "10" || Territory == "4707")
                             {
                                 var Department = C.GetDepartment(int.Parse(SapUserID));
                                 var ManagerDetail = C.GetSupervisor(JsonDetail.ExpensesDetails[0].TYPE, Department, int.Parse(SapUserID), objApprDoc.FKID);
@@ -942,8 +937,8 @@ namespace SFAWebService
                                 var max = C.GetMaxIDHana();
                                 ApprovalNameModel NextManager = C.EmpNextManager(objApprDoc.UserCode);
                                 var nmanagerDesignation = NextManager == null ? "head" : new SqlController().GetUserDesignation(NextManager.ApprovalID);
-                                var Designation2 = new SqlController().GetUserDesignation(objApprDoc.UserCode);
-                                if (Designation2.ToLower() == "bl" || Designation2.ToLower() == "sbl" || nmanagerDesignation.ToLower() == "head")
+                                var Designation = new SqlController().GetUserDesignation(objApprDoc.UserCode);
+                                if (Designation.ToLower() == "bl" || Designation.ToLower() == "sbl" || nmanagerDesignation.ToLower() == "head")
                                 {
                                     var Department = C.GetDepartment(int.Parse(SapUserID));
                                     var ManagerDetail = C.GetSupervisor(JsonDetail.ExpensesDetails[0].TYPE, Department, int.Parse(SapUserID), objApprDoc.FKID);
@@ -995,8 +990,8 @@ namespace SFAWebService
         public static bool Add_Next_approval_FieldActivity(string DocType,string input, string SapUserID, string AndroidVersion)
         {
             string DocumentId = "";
-            string Sapsql = "";
-            string procedure = "";
+            string ApprovalType = "";
+            string MainDocTable = "";
             var C = new SqlController();         
             var Title = "";
             var Msg = "";
@@ -1024,34 +1019,34 @@ namespace SFAWebService
                 switch (DocType)
                 {
                     case "WeeklyMeeting":
-                        procedure = "TRNSMEETINGPLAN";
-                        Sapsql = "Weekly Meeting Approval";
+                        MainDocTable = "TRNSMEETINGPLAN";
+                        ApprovalType = "Weekly Meeting Approval";
                         Title = "Weekly Meeting Alert";
 
                         break;
                     case "RoutePlan":
-                        procedure = "TRNSROUTEPLANWEEKLY";
-                        Sapsql = "Route Plan Approval";
+                        MainDocTable = "TRNSROUTEPLANWEEKLY";
+                        ApprovalType = "Route Plan Approval";
                         Title = "Route Plan Alert";
                         break;
                     case "EIVisit":
-                        procedure = "TRNSEIVISITPLAN";
-                        Sapsql = "EI Visit Approval";
+                        MainDocTable = "TRNSEIVISITPLAN";
+                        ApprovalType = "EI Visit Approval";
                         Title = "EI Visit Alert";
                         break;
                     case "Demo":
-                        procedure = "TRNSDEMO";
-                        Sapsql = "Demo Request Approval";
+                        MainDocTable = "TRNSDEMO";
+                        ApprovalType = "Demo Request Approval";
                         Title = "Demo Alert";
                         break;
                     case "Attendance":
-                        procedure = "ATTANDENCE";
-                        Sapsql = "Attendance Approval";
+                        MainDocTable = "ATTANDENCE";
+                        ApprovalType = "Attendance Approval";
                         Title = "Attendance Alert";
                         break;
                     case "Leave":
-                        procedure = "TRANSLEAVE";
-                        Sapsql = "Leave Approval";
+                        MainDocTable = "TRANSLEAVE";
+                        ApprovalType = "Leave Approval";
                         Title = "Leave Alert";
                         break;
                 }
@@ -1076,18 +1071,16 @@ namespace SFAWebService
                         if (DocType == "Attendance")
                         {
 
-                            var imgdetails = Newtonsoft.Json.JsonConvert.SerializeObject(forDetails.JSONSTRING);
-
                             CalmevanAPICalls calmevanAPI = new CalmevanAPICalls();
-                            var mtil = calmevanAPI.Attendence($"{forDetails.JSONSTRING}");
-                            ResponseModel Response1 = Newtonsoft.Json.JsonConvert.DeserializeObject<ResponseModel>(mtil);
-                            if (Response1.status == "0")
+                            var portalAnswer = calmevanAPI.Attendence($"{forDetails.JSONSTRING}");
+                            ResponseModel jsonResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ResponseModel>(portalAnswer);
+                            if (jsonResponse.status == "0")
                             {
                                 forDetails.DocStatus = "Pending";
                                 var JsonBasedInModel1 = new TransDocApprovalHierarchyDetails(forDetails, AndroidVersion);
                                 JsonBasedInModel1.UpdateData();
                                 CreatedBy = Newtonsoft.Json.JsonConvert.DeserializeObject<ATTENDANCE[]>($"{forDetails.JSONSTRING}")[0].CREATEDBY;
-                                NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, Response1.message, CreatedBy);
+                                NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, jsonResponse.message, CreatedBy);
                                 return false;
                             }
                             else
@@ -1099,21 +1092,19 @@ namespace SFAWebService
                                     USERID = forDetails.UserCode
                                 };
                                 inModel.UpdateObj(forDetails.FKID);
-                                var imhdata = Newtonsoft.Json.JsonConvert.DeserializeObject<ATTENDANCE[]>($"{forDetails.JSONSTRING}");
+                                var attendance = Newtonsoft.Json.JsonConvert.DeserializeObject<ATTENDANCE[]>($"{forDetails.JSONSTRING}");
                                 Title = "Attendance Alert";
-                                Msg = mtil;
-                                CreatedBy = imhdata[0].CREATEDBY;
+                                Msg = portalAnswer;
+                                CreatedBy = attendance[0].CREATEDBY;
                                 NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, Msg, CreatedBy);
                             }
                         }
                         else if (DocType == "Leave")
                         {
 
-                            var imgdetails = Newtonsoft.Json.JsonConvert.SerializeObject(forDetails.JSONSTRING);
-
                             CalmevanAPICalls calmevanAPI = new CalmevanAPICalls();
-                            var mtil = calmevanAPI.Leave($"{forDetails.JSONSTRING}");
-                            ResponseModel jsonResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ResponseModel>(mtil);
+                            var portalAnswer = calmevanAPI.Leave($"{forDetails.JSONSTRING}");
+                            ResponseModel jsonResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ResponseModel>(portalAnswer);
                             if (jsonResponse.status == "0")
                             {
                                 forDetails.DocStatus = "Pending";
@@ -1132,10 +1123,10 @@ namespace SFAWebService
                                     USERID = forDetails.UserCode
                                 };
                                 inModel.UpdateObj(forDetails.FKID);
-                                var imhdata = Newtonsoft.Json.JsonConvert.DeserializeObject<LeaveRequest[]>($"{forDetails.JSONSTRING}");
+                                var leaves = Newtonsoft.Json.JsonConvert.DeserializeObject<LeaveRequest[]>($"{forDetails.JSONSTRING}");
                                 Title = "Leave Alert";
-                                Msg = mtil;
-                                CreatedBy = imhdata[0].CreatedBy;
+                                Msg = portalAnswer;
+                                CreatedBy = leaves[0].CreatedBy;
                                 NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, Msg, CreatedBy);
                             }
                         }
@@ -1143,7 +1134,7 @@ namespace SFAWebService
                         {
                             try
                             {
-                                C.UpdateMainDoc(procedure, "", "", DocumentId, "Approved");
+                                C.UpdateMainDoc(MainDocTable, "", "", DocumentId, "Approved");
                             }
                             catch (Exception ex)
                             {
@@ -1159,16 +1150,16 @@ namespace SFAWebService
                         var designation = new SqlController().GetUserDesignation(forDetails.UserCode);
                         if (designation.ToLower() == "bl" || designation.ToLower() == "sbl" || nmanagerDesignation.ToLower() == "head")
                         {
-                            var branchCode = C.GetDepartment(int.Parse(SapUserID));
-                            ApprovalNameModel ManagerDetail = C.GetSupervisorFieldActivity(Sapsql, branchCode, int.Parse(SapUserID), forDetails.FKID);
+                            var Department = C.GetDepartment(int.Parse(SapUserID));
+                            ApprovalNameModel ManagerDetail = C.GetSupervisorFieldActivity(ApprovalType, Department, int.Parse(SapUserID), forDetails.FKID);
                             if (!string.IsNullOrEmpty(ManagerDetail.ApprovalName))
                             {
-                                addtoApprovalLog(ManagerDetail.ApprovalID, forDetails.FKID, Sapsql);
+                                addtoApprovalLog(ManagerDetail.ApprovalID, forDetails.FKID, ApprovalType);
                                 JsonBasedInModel = new TransDocApprovalHierarchyDetails(forDetails, ManagerDetail, AndroidVersion);
                                 JsonBasedInModel.AddData();
                                 try
                                 {
-                                    C.UpdateMainDoc(procedure, ManagerDetail.ApprovalID, ManagerDetail.ApprovalName, DocumentId, "Custom");
+                                    C.UpdateMainDoc(MainDocTable, ManagerDetail.ApprovalID, ManagerDetail.ApprovalName, DocumentId, "Custom");
                                 }
                                 catch (Exception ex)
                                 {
@@ -1185,7 +1176,7 @@ namespace SFAWebService
                                 inModel.UpdateObj(forDetails.FKID);
                                 try
                                 {
-                                    C.UpdateMainDoc(procedure, "-1", "", DocumentId, "Accepted");
+                                    C.UpdateMainDoc(MainDocTable, "-1", "", DocumentId, "Accepted");
                                 }
                                 catch (Exception ex)
                                 {
@@ -1202,7 +1193,7 @@ namespace SFAWebService
                                 CreatedBy = NextManager.ApprovalID;
                                 try
                                 {
-                                    C.UpdateMainDoc(procedure, NextManager.ApprovalID, NextManager.ApprovalName, DocumentId, "Pending");
+                                    C.UpdateMainDoc(MainDocTable, NextManager.ApprovalID, NextManager.ApprovalName, DocumentId, "Pending");
                                 }
                                 catch (Exception ex)
                                 {
@@ -1211,16 +1202,16 @@ namespace SFAWebService
                             }
                             else
                             {
-                                var inModel1 = new TransDocApprovalHierarchy()
+                                var inModel = new TransDocApprovalHierarchy()
                                 {
                                     DOCUMENTSTATE = DocState.Complete.ToString(),
                                     DOCUMENTSTATUS = DocStatus.Accepted.ToString(),
                                     USERID = forDetails.UserCode
                                 };
-                                inModel1.UpdateObj(forDetails.FKID);
+                                inModel.UpdateObj(forDetails.FKID);
                                 try
                                 {
-                                    C.UpdateMainDoc(procedure, NextManager.ApprovalID, NextManager.ApprovalName, DocumentId, "Accepted");
+                                    C.UpdateMainDoc(MainDocTable, NextManager.ApprovalID, NextManager.ApprovalName, DocumentId, "Accepted");
                                 }
                                 catch (Exception ex)
                                 {
@@ -1236,16 +1227,16 @@ namespace SFAWebService
                         var designation = new SqlController().GetUserDesignation(forDetails.UserCode);
                         if (designation.ToLower() == "bl" || designation.ToLower() == "sbl" || nmanagerDesignation.ToLower() == "head")
                         {
-                            var branchCode = C.GetDepartment(int.Parse(SapUserID));
-                            ApprovalNameModel ManagerDetail = C.GetSupervisorFieldActivity(Sapsql, branchCode, int.Parse(SapUserID), forDetails.FKID);
+                            var Department = C.GetDepartment(int.Parse(SapUserID));
+                            ApprovalNameModel ManagerDetail = C.GetSupervisorFieldActivity(ApprovalType, Department, int.Parse(SapUserID), forDetails.FKID);
                             if (!string.IsNullOrEmpty(ManagerDetail.ApprovalName))
                             {
-                                addtoApprovalLog(ManagerDetail.ApprovalID, forDetails.FKID, Sapsql);
+                                addtoApprovalLog(ManagerDetail.ApprovalID, forDetails.FKID, ApprovalType);
                                 JsonBasedInModel = new TransDocApprovalHierarchyDetails(forDetails, ManagerDetail, AndroidVersion);
                                 JsonBasedInModel.AddData();
                                 try
                                 {
-                                    C.UpdateMainDoc(procedure, ManagerDetail.ApprovalID, ManagerDetail.ApprovalName, DocumentId, "Pending");
+                                    C.UpdateMainDoc(MainDocTable, ManagerDetail.ApprovalID, ManagerDetail.ApprovalName, DocumentId, "Pending");
                                 }
                                 catch (Exception ex)
                                 {
@@ -1262,7 +1253,7 @@ namespace SFAWebService
                                 inModel.UpdateObj(forDetails.FKID);
                                 try
                                 {
-                                    C.UpdateMainDoc(procedure, "-1", "", DocumentId, "Accepted");
+                                    C.UpdateMainDoc(MainDocTable, "-1", "", DocumentId, "Accepted");
                                 }
                                 catch (Exception ex)
                                 {
@@ -1279,7 +1270,7 @@ namespace SFAWebService
                                 CreatedBy = NextManager.ApprovalID;
                                 try
                                 {
-                                    C.UpdateMainDoc(procedure, NextManager.ApprovalID, NextManager.ApprovalName, DocumentId, "Pending");
+                                    C.UpdateMainDoc(MainDocTable, NextManager.ApprovalID, NextManager.ApprovalName, DocumentId, "Pending");
                                 }
                                 catch (Exception ex)
                                 {
@@ -1288,16 +1279,16 @@ namespace SFAWebService
                             }
                             else
                             {
-                                var inModel1 = new TransDocApprovalHierarchy()
+                                var inModel = new TransDocApprovalHierarchy()
                                 {
                                     DOCUMENTSTATE = DocState.Complete.ToString(),
                                     DOCUMENTSTATUS = DocStatus.Accepted.ToString(),
                                     USERID = forDetails.UserCode
                                 };
-                                inModel1.UpdateObj(forDetails.FKID);
+                                inModel.UpdateObj(forDetails.FKID);
                                 try
                                 {
-                                    C.UpdateMainDoc(procedure, NextManager.ApprovalID, NextManager.ApprovalName, DocumentId, "Accepted");
+                                    C.UpdateMainDoc(MainDocTable, NextManager.ApprovalID, NextManager.ApprovalName, DocumentId, "Accepted");
                                 }
                                 catch (Exception ex)
                                 {
@@ -1323,7 +1314,7 @@ namespace SFAWebService
                         try
                         {
 
-                            C.UpdateMainDoc(procedure, NextManager?.ApprovalID, NextManager?.ApprovalName, DocumentId, "Rejected");
+                            C.UpdateMainDoc(MainDocTable, NextManager?.ApprovalID, NextManager?.ApprovalName, DocumentId, "Rejected");
                         }
                         catch (Exception ex)
                         {
@@ -1333,10 +1324,10 @@ namespace SFAWebService
                     }
                     else
                     {
-                        var imgdetails = Newtonsoft.Json.JsonConvert.DeserializeObject<ATTENDANCE[]>($"{forDetails.JSONSTRING}");
+                        var attendance = Newtonsoft.Json.JsonConvert.DeserializeObject<ATTENDANCE[]>($"{forDetails.JSONSTRING}");
                         Title = "Attendance Alert";
                         Msg = DocType + " has been rejected by " + NextManager?.ApprovalName;
-                        CreatedBy = imgdetails[0].CREATEDBY;
+                        CreatedBy = attendance[0].CREATEDBY;
                     }
                 }
                 NotificationsHelper.SendPushNotificationSingle("E", "HANA", Title, Msg, CreatedBy);
@@ -1402,8 +1393,6 @@ namespace SFAWebService
             }
             catch (Exception ex)
             {
-                string ex1;
-                ex1 = Convert.ToString(ex);
                 global::Helper.ErrorHandler.errorLog(ex, "");
             }
         }
