@@ -35,22 +35,18 @@ namespace SFAWebService
         {
             try
             {
+                string sql = ("insert into [ERRORLOG] ([DOCID],[ERROR],[FUNCTION],[DOCTYPE],[REMARKS],[USERID],[STATUS],[CREATEDATE],[EVENTDATETIME],[QUERY])" +
+                                        " values (?,?,?,?,?,?,?,?,?,?) ").Replace("[", "\"").Replace("]", "\"");
+                string result = new SqlController().InsertExternalHANADB(sql, "ERRORLOG", true, DOCID, ERROR, FUNCTION, DOCTYPE, REMARKS, USERID, STATUS, DateTime.Today, EVENTDATETIME, QUERY);
+                if (result.Equals("1"))
                 {
-                    string body = ("insert into [ERRORLOG] ([DOCID],[ERROR],[FUNCTION],[DOCTYPE],[REMARKS],[USERID],[STATUS],[CREATEDATE],[EVENTDATETIME],[QUERY])" +
-                                                " values (?,?,?,?,?,?,?,?,?,?) ").Replace("[", "\"").Replace("]", "\"");
-                    SqlController objsql = new SqlController();
-                    string q = objsql.InsertExternalHANADB(body, "ERRORLOG", true, DOCID, ERROR, FUNCTION, DOCTYPE, REMARKS, USERID, STATUS, DateTime.Today, EVENTDATETIME, QUERY);
-                    if (q.Equals("1"))
-                    {
-                        return true;
-                    }
-                    else
-                        return false;
+                    return true;
                 }
+                else
+                    return false;
             }
             catch (Exception ex)
             {
-                string msg = ex.Message;
                 return false;
             }
         }

@@ -31,18 +31,17 @@ namespace SFAWebService
         {
             try
             {
-                string QueryS = ("insert into " +
+                string sql = ("insert into " +
                " [LGAPPROVALS] ([DOCID],[DOCTYPE],[APPROVERID],[LEVEL],[REMARKS],[CREATEDATE],[STATUS]) " +
                "values (?,?,?,?,?,?,?) ").Replace("[", "\"").Replace("]", "\"");
-                string s = new SqlController().InsertExternalHANADB(QueryS, "LGAPPROVALS", false, DOCID, DOCTYPE, APPROVERID, LEVEL, REMARKS, DateTime.Today, STATUS);
-                if (s.Equals("1"))
+                string result = new SqlController().InsertExternalHANADB(sql, "LGAPPROVALS", false, DOCID, DOCTYPE, APPROVERID, LEVEL, REMARKS, DateTime.Today, STATUS);
+                if (result.Equals("1"))
                 { return true; }
                 else
                     return false;
             }
-            catch (Exception val)
+            catch (Exception ex)
             {
-                string tp = val.Message;
                 return false;
 
             }

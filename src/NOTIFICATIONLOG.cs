@@ -33,25 +33,20 @@ namespace SFAWebService
         {
             try
             {
+                string sql = "insert into [NOTIFICATIONLOG] ([USERCODE],[DEVICEID],[MESSAGE],[TITLE],[ANDROIDVERSION],[CREATEDDATE]) values (?,?,?,?,?,?) ".Replace("[", "\"").Replace("]", "\"");
+                string result = new SqlController().InsertExternalHANADB(sql, "NOTIFICATIONLOG", true, USERCODE, DEVICEID, MESSAGE, TITLE, ANDROIDVERSION, DateTime.Now);
+                if (result.Equals("1"))
                 {
-                    string body = "insert into [NOTIFICATIONLOG] ([USERCODE],[DEVICEID],[MESSAGE],[TITLE],[ANDROIDVERSION],[CREATEDDATE]) values (?,?,?,?,?,?) ".Replace("[", "\"").Replace("]", "\"");
-                    SqlController objsql = new SqlController();
-                    string q = objsql.InsertExternalHANADB(body, "NOTIFICATIONLOG", true, USERCODE, DEVICEID, MESSAGE, TITLE, ANDROIDVERSION, DateTime.Now);
-                    if (q.Equals("1"))
-                    {
-                        return true;
-                    }
-                    else
-                    {
-                        BusinessLogic.addtoErrorLog(0, q, "AddNotificationLog", "Add Notification Log", "Could not process data", USERCODE, body);
-                        return false;
-                    }
-
+                    return true;
+                }
+                else
+                {
+                    BusinessLogic.addtoErrorLog(0, result, "AddNotificationLog", "Add Notification Log", "Could not process data", USERCODE, sql);
+                    return false;
                 }
             }
             catch (Exception ex)
             {
-                string msg = ex.Message;
                 BusinessLogic.addtoErrorLog(0, ex.Message, "AddNotificationLog", "Add Notification Log", "Could not process data", USERCODE, "");
                 
                 return false;
@@ -61,21 +56,17 @@ namespace SFAWebService
         {
             try
             {
+                string sql = string.Format("UPDATE [NOTIFICATIONLOG] set [ISCLICKED]=" + ISCLICKED.ToString()+",[CLICKEDDATE]=? where [ID]='{0}'", ID).Replace("[", "\"").Replace("]", "\"");
+                string result = new SqlController().InsertExternalHANADB(sql, "NOTIFICATIONLOG", true, DateTime.Now);
+                if (result.Equals("1"))
                 {
-                    string body = string.Format("UPDATE [NOTIFICATIONLOG] set [ISCLICKED]=" + ISCLICKED.ToString()+",[CLICKEDDATE]=? where [ID]='{0}'", ID).Replace("[", "\"").Replace("]", "\"");
-                    SqlController objsql = new SqlController();
-                    string q = objsql.InsertExternalHANADB(body, "NOTIFICATIONLOG", true, DateTime.Now);
-                    if (q.Equals("1"))
-                    {
-                        return true;
-                    }
-                    else
-                        return false;
+                    return true;
                 }
+                else
+                    return false;
             }
             catch (Exception ex)
             {
-                string msg = ex.Message;
                 return false;
             }
         }

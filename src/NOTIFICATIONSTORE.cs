@@ -29,23 +29,17 @@ namespace SFAWebService
         {
             try
             {
+                string sql = "insert into [NOTIFICATIONSTORE] ([USERCODE],[DEVICEID],[TOKEN],[ANDROIDVERSION],[CREATEDDATE],[UPDATEDDATE]) values (?,?,?,?,?,?) ".Replace("[", "\"").Replace("]", "\"");
+                string result = new SqlController().InsertExternalHANADB(sql, "NOTIFICATIONSTORE", true, USERCODE, DEVICEID, TOKEN, ANDROIDVERSION, CREATEDDATE, UPDATEDDATE);
+                if (result.Equals("1"))
                 {
-                    {
-                        string body = "insert into [NOTIFICATIONSTORE] ([USERCODE],[DEVICEID],[TOKEN],[ANDROIDVERSION],[CREATEDDATE],[UPDATEDDATE]) values (?,?,?,?,?,?) ".Replace("[", "\"").Replace("]", "\"");
-                        SqlController objsql = new SqlController();
-                        string q = objsql.InsertExternalHANADB(body, "NOTIFICATIONSTORE", true, USERCODE, DEVICEID, TOKEN, ANDROIDVERSION, CREATEDDATE, UPDATEDDATE);
-                        if (q.Equals("1"))
-                        {
-                            return true;
-                        }
-                        else
-                            return false;
-                    }
+                    return true;
                 }
+                else
+                    return false;
             }
             catch (Exception ex)
             {
-                string msg = ex.Message;
                 return false;
             }
         }
@@ -53,21 +47,17 @@ namespace SFAWebService
         {
             try
             {
+                string sql = "UPDATE [NOTIFICATIONSTORE] set [DEVICEID]=?, [USERCODE]=?,[TOKEN]=?,[ANDROIDVERSION]=?,[UPDATEDDATE]=? where [DEVICEID]=? OR [USERCODE]=?".Replace("[", "\"").Replace("]", "\"");
+                string result = new SqlController().InsertExternalHANADB(sql, "NOTIFICATIONSTORE", true, DEVICEID, USERCODE, TOKEN, ANDROIDVERSION, DateTime.Now, DEVICEID, USERCODE);
+                if (result.Equals("1"))
                 {
-                    string body = "UPDATE [NOTIFICATIONSTORE] set [DEVICEID]=?, [USERCODE]=?,[TOKEN]=?,[ANDROIDVERSION]=?,[UPDATEDDATE]=? where [DEVICEID]=? OR [USERCODE]=?".Replace("[", "\"").Replace("]", "\"");
-                    SqlController objsql = new SqlController();
-                    string q = objsql.InsertExternalHANADB(body, "NOTIFICATIONSTORE", true, DEVICEID, USERCODE, TOKEN, ANDROIDVERSION, DateTime.Now, DEVICEID, USERCODE);
-                    if (q.Equals("1"))
-                    {
-                        return true;
-                    }
-                    else
-                        return false;
+                    return true;
                 }
+                else
+                    return false;
             }
             catch (Exception ex)
             {
-                string msg = ex.Message;
                 return false;
             }
         }
