@@ -18,10 +18,8 @@ namespace SFAWebService
             var client = new RestClient(LiveURL + "MeetingPlan/Post");
             var request = new RestRequest(Method.POST);
             request.AddHeader("Content-Type", "application/json");
-            var body = JsonData;
-            request.AddParameter("application/json", body, ParameterType.RequestBody);
-            IRestResponse response = client.Execute(request);
-            var ContentResponce = response.Content;
+            request.AddParameter("application/json", JsonData, ParameterType.RequestBody);
+            client.Execute(request);
         }
 
         public void RoutePlan(string JsonData)
@@ -29,10 +27,8 @@ namespace SFAWebService
             var client = new RestClient(LiveURL + "RoutePlanWeeklyAPI/Post");
             var request = new RestRequest(Method.POST);
             request.AddHeader("Content-Type", "application/json");
-            var body = JsonData;
-            request.AddParameter("application/json", body, ParameterType.RequestBody);
-            IRestResponse response = client.Execute(request);
-            var ContentResponce = response.Content;
+            request.AddParameter("application/json", JsonData, ParameterType.RequestBody);
+            client.Execute(request);
         }
         
         public void EIvisitPlan(string JsonData)
@@ -40,10 +36,8 @@ namespace SFAWebService
             var client = new RestClient(LiveURL + "EIVisitPlan/Post");
             var request = new RestRequest(Method.POST);
             request.AddHeader("Content-Type", "application/json");
-            var body = JsonData;
-            request.AddParameter("application/json", body, ParameterType.RequestBody);
-            IRestResponse response = client.Execute(request);
-            var ContentResponce = response.Content;
+            request.AddParameter("application/json", JsonData, ParameterType.RequestBody);
+            client.Execute(request);
         }
 
         public void Demo(string JsonData)
@@ -51,10 +45,8 @@ namespace SFAWebService
             var client = new RestClient(LiveURL + "Demo/PostDemo");
             var request = new RestRequest(Method.POST);
             request.AddHeader("Content-Type", "application/json");
-            var body = JsonData;
-            request.AddParameter("application/json", body, ParameterType.RequestBody);
-            IRestResponse response = client.Execute(request);
-            var ContentResponce = response.Content;
+            request.AddParameter("application/json", JsonData, ParameterType.RequestBody);
+            client.Execute(request);
         }
 
         public string Attendence(string JsonData)
@@ -68,11 +60,9 @@ namespace SFAWebService
                 var client = new RestClient(LiveURL + "AttendanceAPI/Post");
                 var request = new RestRequest(Method.POST);
                 request.AddHeader("Content-Type", "application/json");
-                var body = JsonData;
-                request.AddParameter("application/json", body, ParameterType.RequestBody);
+                request.AddParameter("application/json", JsonData, ParameterType.RequestBody);
                 IRestResponse response = client.Execute(request);
                 output = response.Content;
-                ResponseModel m = JsonConvert.DeserializeObject<ResponseModel>(response.Content);
             }
             catch (Exception ex)
             {
@@ -92,12 +82,9 @@ namespace SFAWebService
                 var client = new RestClient(LiveURL + "LeavesAPI/PostLeaveRequest");
                 var request = new RestRequest(Method.POST);
                 request.AddHeader("Content-Type", "application/json");
-                var body = JsonData;
-                request.AddParameter("application/json", body, ParameterType.RequestBody);
+                request.AddParameter("application/json", JsonData, ParameterType.RequestBody);
                 IRestResponse response = client.Execute(request);
                 output = response.Content;
-                ResponseModel m = JsonConvert.DeserializeObject<ResponseModel>(response.Content);
-                output = output;
             }
             catch (Exception ex)
             {

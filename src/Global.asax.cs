@@ -14,7 +14,6 @@ namespace SFAWebService
     {
         private void Application_Start(object sender, EventArgs e)
         {
-            string abc = ConfigurationManager.ConnectionStrings["con"].ConnectionString;
             System.Timers.Timer myTimer = new System.Timers.Timer();
             myTimer.Interval = double.Parse(ConfigurationManager.AppSettings["ScheduleTask"].ToString());
             myTimer.AutoReset = true;

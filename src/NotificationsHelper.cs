@@ -17,7 +17,6 @@ namespace SFAWebService
 
         public static bool AddFireBaseToken(string fbtoken, string usercode, string deviceID, string androidversion)
         {
-            SqlController obj = new SqlController();
             try
             {
 
@@ -36,14 +35,12 @@ namespace SFAWebService
             }
             catch (Exception ex)
             {
-                string msg = ex.Message;
                 BusinessLogic.addtoErrorLog(0, ex.Message, "AddFireBaseToken", "Add Notification Token", "Could not process data", usercode, "");
                 return false;
             }
         }
         public static bool UpdateFireBaseToken(string fbtoken, string usercode, string deviceID,string androidversion)
         {
-            SqlController obj = new SqlController();
             try
             {
 
@@ -61,14 +58,12 @@ namespace SFAWebService
             }
             catch (Exception ex)
             {
-                string msg = ex.Message;
                 BusinessLogic.addtoErrorLog(0, ex.Message, "UpdateFireBaseToken", "Add Notification Token", "Could not process data", usercode, "");
                 return false;
             }
         }
         public static bool AddNotificationLog( string ASMID, string Msg,string Header,string deviceId)
         {
-            SqlController obj = new SqlController();
             try
             {
 
@@ -88,7 +83,6 @@ namespace SFAWebService
             }
             catch (Exception ex)
             {
-                string msg = ex.Message;
                 BusinessLogic.addtoErrorLog(0, ex.Message, "AddNotificationLog", "Add Notification Log", "Could not process data", ASMID, "");
                 return false;
             }
@@ -137,7 +131,7 @@ namespace SFAWebService
                             {
                                 using (StreamReader tReader = new StreamReader(dataStreamResponse))
                                 {
-                                    String sResponseFromServer = tReader.ReadToEnd();
+                                    tReader.ReadToEnd();
                                 }
                             }
                         }
