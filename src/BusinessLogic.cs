@@ -655,7 +655,7 @@ namespace SFAWebService
                 {
                     return false;
                 }
-                var Posted = C.OrderPOstedTRNS(saleorder, transDocApprovalHierarchy);
+                var Posted = C.OrderPostedTRNS(saleorder, transDocApprovalHierarchy);
                 if (Posted.Equals("True"))
                 {
                     return true;
@@ -1388,7 +1388,7 @@ namespace SFAWebService
                         }
                         //send notification to approval link end  
                     }
-                    C.UdpateNotificationTable(SAPResult);
+                    C.UpdateNotificationTable(SAPResult);
                 }
             }
             catch (Exception ex)

@@ -435,7 +435,7 @@ namespace SFAWebService
                 try
                 {
                     obj = new SqlController();
-                    string result = obj.GETRESULt(Q);
+                    string result = obj.GetResult(Q);
                     HttpContext.Current.Response.ContentType = "text/html";
                     HttpContext.Current.Response.Write(result);
                 }

@@ -142,7 +142,7 @@ namespace SFAWebService
         /// <summary>
         /// Runs the caller's query in a read-only transaction, rolled back after it: it reads, it changes nothing.
         /// </summary>
-        public string GETRESULt(string Q)
+        public string GetResult(string Q)
         {
             using (var cn = new OdbcConnection(con))
             {
@@ -234,7 +234,7 @@ namespace SFAWebService
         /// "True" when TRNSSALEORDER holds the order of that document with all its lines, "False" when it holds none of it,
         /// else the ID of the incomplete copy.
         /// </summary>
-        public string OrderPOstedTRNS(SaleOrderModel saleOrder, string hierarchyId)
+        public string OrderPostedTRNS(SaleOrderModel saleOrder, string hierarchyId)
         {
             var copies = Query("SELECT h.\"ID\", (SELECT COUNT(*) FROM \"TRNSSALEORDERDETAIL\" d WHERE d.\"FKID\" = h.\"ID\") FROM \"TRNSSALEORDER\" h WHERE h.\"FKID\" = ?", Number(hierarchyId));
             foreach (DataRow copy in copies.Rows)
@@ -331,7 +331,7 @@ namespace SFAWebService
             return list;
         }
 
-        public void UdpateNotificationTable(List<SapNotification> list)
+        public void UpdateNotificationTable(List<SapNotification> list)
         {
             foreach (var item in list)
             {
