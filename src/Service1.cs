@@ -32,19 +32,19 @@ namespace SFAWebService
                 {
                     if (CompanyName.ToUpper().Equals("ZENDERIO") || CompanyName.ToUpper().Equals("NORTHWIND TRADERS") || CompanyName.ToUpper().Equals("Calmevan".ToUpper()) || CompanyName.ToUpper().Equals("E"))
                     {
-                        string htmlTag = "YES Connected with " + CompanyName;
-                        HttpContext.Current.Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(htmlTag));
+                        string message = "YES Connected with " + CompanyName;
+                        HttpContext.Current.Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(message));
                     }
                     else
                     {
-                        string htmlTag = "YES Server Connected";
-                        HttpContext.Current.Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(htmlTag));
+                        string message = "YES Server Connected";
+                        HttpContext.Current.Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(message));
                     }
                 }
                 else
                 {
-                    string htmlTag = "YES SQL Server Connected";
-                    HttpContext.Current.Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(htmlTag));
+                    string message = "YES SQL Server Connected";
+                    HttpContext.Current.Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(message));
                 }
             }
             else
@@ -66,14 +66,14 @@ namespace SFAWebService
                     bool status = obj.CheckUserActive(SapUserID, UserType);
                     if (status)
                     {
-                        string ERROR = BusinessLogic.AddDataToMiddleDB(input, SapUserID, ref DocNum, Doctype, "", AndroidVersion, "");
-                        if (ERROR.Equals("1"))
+                        string result = BusinessLogic.AddDataToMiddleDB(input, SapUserID, ref DocNum, Doctype, "", AndroidVersion, "");
+                        if (result.Equals("1"))
                         {
                             str += "POSTED";
                         }
                         else
                         {
-                            str = str + "ERROR " + ERROR;
+                            str = str + "ERROR " + result;
                         }
                     }
                     else
