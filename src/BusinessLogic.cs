@@ -487,7 +487,7 @@ namespace SFAWebService
                 }
                 else if (Doctype == "Attendance")
                 {
-                    var dyModel = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.List<ATTENDANCE>>($"{imgdetails}");
+                    var dyModel = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ATTENDANCE>>(imgdetails);
                     var Territory = C.GetManagerTerritry(UserID);
                     ApprovalNameModel NextManager = C.EmpNextManager(UserID);
                     var nmanagerDesignation = new SqlController().GetUserDesignation(NextManager.ApprovalID);
@@ -505,7 +505,7 @@ namespace SFAWebService
                 else if (Doctype == "Leave")
                 {
                     // checking leave availability
-                    var dyModel = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.List<LeaveRequest>>($"{imgdetails}");
+                    var dyModel = Newtonsoft.Json.JsonConvert.DeserializeObject<List<LeaveRequest>>(imgdetails);
                     var CDesignation = new SqlController().GetUserDesignation(UserID);
 
                     if (CDesignation == "AU")

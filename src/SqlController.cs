@@ -215,7 +215,7 @@ namespace SFAWebService
 
         public bool checkOrderPosted(SaleOrderModel saleOrder, string userId, string type, CreditMemoHeader creditMemo, string version)
         {
-            ExpenseHeaderModal doc = type == "Sale" ? (ExpenseHeaderModal)saleOrder : creditMemo;
+            ExpenseHeaderModal doc = type == "Sale" ? saleOrder : creditMemo;
             return Number(Scalar("SELECT COUNT(*) FROM \"TRANSDOCAPPROVALHIERARCHY\" WHERE \"DOCTYPE\" = ? AND \"DOCNUM\" = ? AND \"CREATEDBY\" = ?",
                                  type == "Sale" ? "SO" : "Credit Memo", doc.DocNum ?? "", doc.UserCode ?? "")) > 0;
         }
