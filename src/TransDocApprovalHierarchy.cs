@@ -9,7 +9,7 @@ using static SFAWebService.BusinessLogic;
 namespace SFAWebService
 {
     /// <summary>
-    /// One row a posted document: its type, poster, JSON, first approver, level and stage, state and status.
+    /// One row per posted document: its type, poster, JSON, first approver, level and stage, state and status.
     /// Adding it also adds its first approval step, pending at that approver.
     /// </summary>
     public class TransDocApprovalHierarchy
